@@ -58,6 +58,8 @@ public static class Program
         return transform;
     }
 
+    public static GameObject NewestStep() => Engine.objects.Last(o => o.GetComponent<MovingPlatforms>() != null);
+
     public static void Main(string[] args)
     {
         SceneManager.builders[0] = SceneManager.builders[1] = BuildScene;
@@ -68,7 +70,7 @@ public static class Program
             else if (int.TryParse(command, out int frames)) for (int i = 0; i < frames; i++) Engine.Frame(false);
             else if (command == "gizmos") Engine.DrawGizmos();
             else { Console.WriteLine("commands: tap, a whole number of frames, gizmos"); continue; }
-            GameObject step = Engine.objects.Last(o => o.GetComponent<MovingPlatforms>() != null);
+            GameObject step = NewestStep();
             Console.WriteLine($"{scoreText.text} | {highScoreText.text} | {gameOverText.text} | player {player.transform.position}"
                 + $" | newest step {step.name} {step.transform.GetChild(0).position}");
         }

@@ -35,8 +35,6 @@ public class GameTests
         while (!Program.animator.GetComponent<GameOverManager>().isDead) Engine.Frame(false);
     }
 
-    static GameObject NewestStep() => Engine.objects.Last(o => o.GetComponent<MovingPlatforms>() != null);
-
     [Fact]
     public void TapScoresOnlyInsideTheWindow()
     {
@@ -122,7 +120,7 @@ public class GameTests
 
         TapInWindow(1.1f);
         Assert.Equal(2, Engine.objects.Count(o => o.name.EndsWith("(Clone)")));
-        Assert.Equal(new Vector3(4.2f, 3.5f, -3.01f).ToString(), NewestStep().transform.GetChild(4).position.ToString());
+        Assert.Equal(new Vector3(4.2f, 3.5f, -3.01f).ToString(), Program.NewestStep().transform.GetChild(4).position.ToString());
     }
 
     [Fact]
@@ -131,7 +129,7 @@ public class GameTests
         Load(0);
         Engine.Frame(true);
         Transform original = Engine.objects.First(o => o.name == "Gold").transform.GetChild(0);
-        Transform copy = NewestStep().transform.GetChild(0);
+        Transform copy = Program.NewestStep().transform.GetChild(0);
         float last = original.position.z, lastCopy = copy.position.z;
         int[] directions = new int[3];
         for (int frame = 0; frame < 150; frame++)
