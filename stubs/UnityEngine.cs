@@ -134,7 +134,7 @@ namespace UnityEngine
     {
         internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         public static readonly List<GameObject> objects = new();
-        static readonly HashSet<MonoBehaviour> started = new();
+        internal static readonly HashSet<MonoBehaviour> started = new();
         internal static bool inFrame;
 
         public static void Frame(bool tap)
@@ -195,6 +195,7 @@ namespace UnityEngine.SceneManagement
             if (pending is not int buildIndex) return;
             pending = null;
             Engine.objects.Clear();
+            Engine.started.Clear();
             active = new Scene { buildIndex = buildIndex };
             builders[buildIndex](buildIndex);
         }
