@@ -83,7 +83,7 @@ public class Bounce : MonoBehaviour
             // The player is moved onto the next step only once the jump starts descending.
             if (rb.velocity.y < 0 )
             {
-                // Speed rises by 0.07 per jump while at or below 2.7, so it stops near 2.73.
+                // Speed rises by 0.07 per jump while at or below 2.7, so it stops at 2.76.
                 if (platformSpeed <= 2.7f)
                 {
                     platformSpeed += 0.07f;
