@@ -21,7 +21,7 @@ public class LevelGeneration : MonoBehaviour
     /// </summary>
     private float x = 3.6f;
     private float y = 3.0f;
-    private Vector3 intPos = new Vector3(0, 0, 0);
+    private Vector3 platformPosition = new Vector3(0, 0, 0);
     private Vector3 firstPosition = new Vector3(0f, 0f, 0f);
     private Vector3 secondPosition = new Vector3(0f, 0f, 0f);
     private Vector3 firstWallPosition = new Vector3(0f, 0f, 0f);
@@ -38,7 +38,7 @@ public class LevelGeneration : MonoBehaviour
         {
             // The upper bound is exclusive, giving 1 to 6, one per colour case.
             firstRandom = Random.Range(1, 7);
-            intPos = new Vector3(x, y, 0);
+            platformPosition = new Vector3(x, y, 0);
             // Children 1 and 2 sit 1.5 to either side of the centre, and children 3 and 4 at 3.01
             // to either side.
             firstPosition = new Vector3(x, y, 1.5f);
@@ -73,7 +73,7 @@ public class LevelGeneration : MonoBehaviour
 
             }
             // Children are placed by index, so the prefab's child order must match this layout.
-            platform.transform.GetChild(0).gameObject.transform.position = intPos;
+            platform.transform.GetChild(0).gameObject.transform.position = platformPosition;
             platform.transform.GetChild(1).gameObject.transform.position = firstPosition;
             platform.transform.GetChild(2).gameObject.transform.position = secondPosition;
             platform.transform.GetChild(3).gameObject.transform.position = firstWallPosition;
