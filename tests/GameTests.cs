@@ -135,7 +135,7 @@ public class GameTests
         for (int frame = 0; frame < 150; frame++)
         {
             Engine.Frame(false);
-            float step = Program.bounce.platformSpeed * 0.02f;
+            float step = Program.bounce.platformSpeed * Time.fixedDeltaTime;
             Assert.Equal(step, Math.Abs(original.position.z - last), 4);
             Assert.Equal(step, Math.Abs(copy.position.z - lastCopy), 4);
             Assert.InRange(original.position.z, -1.5f - step, 1.5f + step);
